@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+
+namespace WordSearch.Core.Settings
+{
+    /// <summary>
+    /// Snapshot of an unfinished game kept in session state.
+    /// </summary>
+    public class CurrentGame
+    {
+        public char[][] Grid { get; set; }
+        public List<string> WordsToFind { get; set; }
+        public List<LogPoint> LogPoints { get; set; }
+        public int WordScore { get; set; }
+        public int TimeCounter { get; set; }
+        /// <summary>
+        /// Same key string that SettingsViewModel uses as a literal when storing and clearing the
+        /// game.
+        /// </summary>
+        public const string SupsensionKey = "CurrentGame";
+    }
+}
