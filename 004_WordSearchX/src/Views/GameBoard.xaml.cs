@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using WordSearch.Core;
 using Xamarin.Forms;
-using WordSearch.X.Resources;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Collections.Specialized;

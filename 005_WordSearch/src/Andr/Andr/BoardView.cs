@@ -15,8 +15,6 @@ using WordSearch.Core;
 using WordSearch.Core.Settings;
 using WordSearch.X;
 
-using RectangleD = System.Windows.Rect;
-using PointD = System.Windows.Point;
 
 using Color = Android.Graphics.Color;
 using System.Linq;
@@ -118,7 +116,7 @@ namespace WordSearch.Andr.Andr
 
 		public void PrepareGrid()
 		{
-			if (_backgroundMode == BackgroundMode.Light)
+			if (_backgroundMode == BackgroundMode.BMwhite)
 			{
 				_rootLayout.SetBackgroundColor(Color.White);
 			}
@@ -144,7 +142,7 @@ namespace WordSearch.Andr.Andr
 					textView.SetWidth(cWidth);
 					textView.SetHeight(cHeight);
 					textView.Gravity = GravityFlags.Center; //center
-					if (_backgroundMode == BackgroundMode.Light)
+					if (_backgroundMode == BackgroundMode.BMwhite)
 					{
 						textView.SetTextColor(Android.Graphics.Color.Black);
 					}

@@ -1,7 +1,8 @@
 using Android.App;
 using Android.Content;
 using Prism.Unity;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using Achievements;
 using WordSearch.Core.Settings;
 using WordSearch.X.Droid.PlatformServices;
