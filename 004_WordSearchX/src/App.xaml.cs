@@ -13,6 +13,10 @@ using Microsoft.Azure.Mobile;
 using Microsoft.Azure.Mobile.Analytics;
 using Microsoft.Azure.Mobile.Crashes;
 
+// Every page compiles its XAML, so x:Name fields are set before AutowireViewModel gives a page
+// its BindingContext (SettingsPage and GameBoard read them in OnBindingContextChanged).
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
+
 namespace WordSearch.X
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
