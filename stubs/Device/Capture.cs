@@ -70,6 +70,10 @@ internal sealed class Capture
                 }
 
                 return;
+            case Image { Source: FileImageSource image } picture:
+                Lines.Add($"<{image.File}>");
+                Targets.Add(new Target(image.File, Absolute(picture), null));
+                return;
             case ActivityIndicator { IsRunning: true }:
                 Lines.Add("(busy)");
                 return;
@@ -138,8 +142,9 @@ internal sealed class Capture
     private void ShowBoard(ViewGroup grid)
     {
         var board = (BoardView)grid.Parent!;
-        Lines.Add(board.Background.HasValue ? "board (light background):" : "board:");
         var rows = grid.Children.Cast<ViewGroup>().ToList();
+        var animating = rows.SelectMany(r => r.Children).Any(c => c.RunningAnimations > 0) ? " (letters animating)" : "";
+        Lines.Add((board.Background.HasValue ? "board (light background):" : "board:") + animating);
         foreach (var row in rows)
         {
             Lines.Add("  " + string.Join(" ", row.Children.Cast<TextView>().Select(t => t.Text.Length > 0 ? t.Text : ".")));

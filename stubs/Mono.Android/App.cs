@@ -243,7 +243,12 @@ namespace Android.App
         /// <summary>A press on a button closes the dialog, then runs its handler.</summary>
         internal void Press(string text)
         {
-            var button = Buttons.First(b => b.Text == text);
+            var button = Buttons.FirstOrDefault(b => b.Text == text);
+            if (button.Text == null)
+            {
+                throw new InvalidOperationException($"The dialog has no button \"{text}\".");
+            }
+
             DeviceHost.Dialogs.Remove(this);
             button.Handler(this, new DialogClickEventArgs(button.Which));
         }

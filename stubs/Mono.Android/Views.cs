@@ -194,9 +194,18 @@ namespace Android.Views
 
         public void SetBackgroundColor(Color color) => Background = color;
 
+        internal int RunningAnimations { get; private set; }
+
         /// <summary>The animation ends on the UI thread, its start offset plus its duration from now.</summary>
-        public void StartAnimation(Animation animation) =>
-            DeviceHost.Looper.PostDelayed(TimeSpan.FromMilliseconds(animation.StartOffset + animation.Duration), animation.End);
+        public void StartAnimation(Animation animation)
+        {
+            RunningAnimations++;
+            DeviceHost.Looper.PostDelayed(TimeSpan.FromMilliseconds(animation.StartOffset + animation.Duration), () =>
+            {
+                RunningAnimations--;
+                animation.End();
+            });
+        }
 
         public interface IOnTouchListener
         {

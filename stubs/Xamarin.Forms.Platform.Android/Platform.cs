@@ -238,6 +238,19 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>Watches the page's navigation and tabs, and shows what is on top now.</summary>
         private void Follow(Page? root)
         {
+            if (root == null)
+            {
+                return;
+            }
+
+            // A view added later gets a native view at once on Android: here, it is enabled.
+            root.DescendantAdded += (_, e) =>
+            {
+                if (e.Element is VisualElement added)
+                {
+                    added.IsPlatformEnabled = true;
+                }
+            };
             if (root is NavigationPage navigation)
             {
                 navigation.Pushed += (_, _) => ShowCurrent();

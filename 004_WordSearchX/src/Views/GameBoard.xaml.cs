@@ -47,7 +47,7 @@ namespace WordSearch.X.Views
   
 		public async Task ShowMessage(string message)
 		{
-			await DisplayAlert("", message,"");
+			await DisplayAlert("", message, Res.OK);
 		}
 
 		public void HideProgress()
