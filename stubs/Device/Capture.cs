@@ -60,6 +60,11 @@ internal sealed class Capture
                 Walk(tabs.CurrentPage, board);
                 return;
             case Layout<View> layout when layout.Children.Count > 1 && layout.Children.All(c => c is Label or Button):
+                foreach (var child in layout.Children.Where(c => c.IsVisible && TakesTouch(c) != null))
+                {
+                    Touchables.Add(new Target("", Absolute(child), TakesTouch(child)));
+                }
+
                 var texts = layout.Children.Where(c => c.IsVisible).Select(c => Show(c)).Where(t => t.Length > 0);
                 Lines.Add(string.Join("   ", texts));
                 return;

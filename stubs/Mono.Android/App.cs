@@ -201,6 +201,10 @@ namespace Android.App
         {
         }
 
+        protected virtual void OnDestroy()
+        {
+        }
+
         public void StartActivity(Type type) => DeviceHost.Launch(type);
 
         /// <summary>Back closes the activity; the device ends when none is left.</summary>
@@ -208,6 +212,7 @@ namespace Android.App
 
         public void Finish()
         {
+            OnDestroy();
             DeviceHost.BackStack.Remove(this);
             DeviceHost.Finished = DeviceHost.BackStack.Count == 0;
         }

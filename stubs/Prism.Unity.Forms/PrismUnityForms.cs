@@ -65,13 +65,13 @@ namespace Prism.Unity
             public async Task NavigateAsync(string name)
             {
                 var segments = name.Split('/', StringSplitOptions.RemoveEmptyEntries);
-                var pages = segments.Select(segment => (Page)container.Resolve<object>(segment)).ToList();
-                if (pages.Count > 1 && pages[0] is NavigationPage navigation)
+                var first = container.Registrations.First(r => r.Name == segments[0] && r.RegisteredType == typeof(object)).MappedToType;
+                if (segments.Length > 1 && typeof(NavigationPage).IsAssignableFrom(first))
                 {
-                    await navigation.PushAsync(pages[1], false);
-                    foreach (var page in pages.Skip(2))
+                    var navigation = (NavigationPage)Activator.CreateInstance(first, Create(segments[1]))!;
+                    foreach (var segment in segments.Skip(2))
                     {
-                        await navigation.PushAsync(page, false);
+                        await navigation.PushAsync(Create(segment), false);
                     }
 
                     application.MainPage = navigation;
@@ -80,16 +80,18 @@ namespace Prism.Unity
 
                 if (application.MainPage is NavigationPage current)
                 {
-                    foreach (var page in pages)
+                    foreach (var segment in segments)
                     {
-                        await current.PushAsync(page);
+                        await current.PushAsync(Create(segment));
                     }
 
                     return;
                 }
 
-                application.MainPage = pages.Last();
+                application.MainPage = Create(segments.Last());
             }
+
+            private Page Create(string name) => (Page)container.Resolve<object>(name);
 
             public Task GoBackAsync() => application.MainPage?.Navigation.PopAsync() ?? Task.CompletedTask;
         }

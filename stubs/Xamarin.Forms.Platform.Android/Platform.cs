@@ -355,6 +355,8 @@ namespace Xamarin.Forms.Platform.Android
             dialog.Show();
         }
 
+        protected override void OnDestroy() => MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+
         /// <summary>The page handles back first; otherwise the navigation pops; on the root the app ends.</summary>
         public override void OnBackPressed()
         {
