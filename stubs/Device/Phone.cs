@@ -42,7 +42,12 @@ public sealed class Phone
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = culture;
         CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = culture;
 
-        DeviceHost.BackStack.Clear();
+        // A new start is a new process: what an earlier run left open ends first.
+        foreach (var activity in DeviceHost.BackStack.ToList())
+        {
+            activity.Finish();
+        }
+
         DeviceHost.Toasts.Clear();
         DeviceHost.OpenedUris.Clear();
         DeviceHost.Dialogs.Clear();
