@@ -85,10 +85,13 @@ public sealed class DeviceJobsTests : IDisposable
         var finds = Solve(phone, words);
         Assert.Equal(words.Order(), finds.Select(f => f.Word).Order());
 
-        phone.Drag(0, 0, 1, 2);
-        Assert.DoesNotContain("lines:", phone.Screen());
-
         var first = finds[0];
+        phone.Drag(0, 0, 1, 2);
+        // A word is read from where the drag starts, so a drag from its last letter finds nothing.
+        phone.Drag(first.To.Col, first.To.Row, first.From.Col, first.From.Row);
+        Assert.DoesNotContain("lines:", phone.Screen());
+        Assert.Contains(first.Word, WordsToFind(phone.Screen()));
+
         Drag(phone, first);
         var found = phone.Screen();
         Assert.Contains($"lines: ({first.From.Col},{first.From.Row})-({first.To.Col},{first.To.Row})", found);
@@ -345,7 +348,8 @@ public sealed class DeviceJobsTests : IDisposable
 
         return new TrieSolver().Solve(new WordSearchGrid(cells), words).FoundWords
             .GroupBy(f => f.Word)
-            .Select(g => g.First())
+            // A short word may also turn up by chance elsewhere: the one read right or down wins.
+            .Select(g => g.OrderBy(f => f.IsReversed || f.Direction is not (Direction.Right or Direction.Down)).First())
             .Select(f =>
             {
                 var end = f.Start;
