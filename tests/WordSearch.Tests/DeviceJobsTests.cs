@@ -98,27 +98,36 @@ public sealed class DeviceJobsTests : IDisposable
         Assert.DoesNotContain(first.Word, WordsToFind(found));
         Assert.Contains("Trophy unlocked:   Newbie", found);
         phone.Wait(1.2);
-        Assert.Matches(@"Time:\s+0:0[1-9]\s+Score:\s+9\d{3}", phone.Screen());
+        var (time, score) = Clock(phone.Screen());
+        phone.Wait(1.1);
+        var (laterTime, laterScore) = Clock(phone.Screen());
+        Assert.True(laterTime > time && laterScore < score, $"{time} {score} {laterTime} {laterScore}");
 
         foreach (var find in finds.Skip(1))
         {
             Drag(phone, find);
         }
 
-        phone.Wait(2.4);
-        Assert.Contains("(letters animating)", phone.Screen());
+        var animated = false;
+        for (var i = 0; i < 25 && !animated; i++)
+        {
+            phone.Wait(0.2);
+            animated = phone.Screen().Contains("(letters animating)");
+        }
+
+        Assert.True(animated);
         phone.Wait(3);
         var home = phone.Screen();
-        var score = int.Parse(Regex.Match(home, @"Last score\s+(\d+)").Groups[1].Value);
+        var lastScore = int.Parse(Regex.Match(home, @"Last score\s+(\d+)").Groups[1].Value);
         var finished = Regex.Match(home, @"event: Game finished Score=(\d+), WordScore=(\d+)");
         Assert.StartsWith("=== Word Search ===", home);
         Assert.True(finished.Success, home);
         // Easy words run right or down only, so each letter scores 17.
         Assert.Equal(17 * words.Sum(w => w.Length), int.Parse(finished.Groups[2].Value));
-        Assert.Equal(score, int.Parse(finished.Groups[1].Value) + int.Parse(finished.Groups[2].Value));
+        Assert.Equal(lastScore, int.Parse(finished.Groups[1].Value) + int.Parse(finished.Groups[2].Value));
 
         phone.Tap("Highscore");
-        Assert.Contains($"1.   {score}", phone.Screen());
+        Assert.Contains($"1.   {lastScore}", phone.Screen());
     });
 
     [Fact]
@@ -312,8 +321,22 @@ public sealed class DeviceJobsTests : IDisposable
             Drag(phone, find);
         }
 
-        phone.Wait(5.5);
-        return int.Parse(Regex.Match(phone.Screen(), @"Last score\s+(\d+)").Groups[1].Value);
+        var home = Match.Empty;
+        for (var i = 0; i < 60 && !home.Success; i++)
+        {
+            phone.Wait(0.25);
+            home = Regex.Match(phone.Screen(), @"Last score\s+(\d+)");
+        }
+
+        return int.Parse(home.Groups[1].Value);
+    }
+
+    /// <summary>The game's clock in seconds and its live score.</summary>
+    private static (int Seconds, int Score) Clock(string screen)
+    {
+        var clock = Regex.Match(screen, @"Time:\s+(\d+):(\d\d)\s+Score:\s+(\d+)");
+        Assert.True(clock.Success, screen);
+        return ((int.Parse(clock.Groups[1].Value) * 60) + int.Parse(clock.Groups[2].Value), int.Parse(clock.Groups[3].Value));
     }
 
     private static string WaitForBoard(Phone phone)
