@@ -60,9 +60,12 @@ internal sealed class Capture
                 Walk(tabs.CurrentPage, board);
                 return;
             case Layout<View> layout when layout.Children.Count > 1 && layout.Children.All(c => c is Label or Button):
-                foreach (var child in layout.Children.Where(c => c.IsVisible && TakesTouch(c) != null))
+                foreach (var child in layout.Children.Where(c => c.IsVisible))
                 {
-                    Touchables.Add(new Target("", Absolute(child), TakesTouch(child)));
+                    if (TakesTouch(child) is { } childTouch)
+                    {
+                        Touchables.Add(new Target("", Absolute(child), childTouch));
+                    }
                 }
 
                 var texts = layout.Children.Where(c => c.IsVisible).Select(c => Show(c)).Where(t => t.Length > 0);

@@ -57,7 +57,6 @@ public sealed class Phone
         WordSearch.Core.Settings.SettingsViewModel.AskForRating = false;
         _toastsShown = _urisShown = _eventsShown = 0;
 
-        XNamespace android = "http://schemas.android.com/apk/res/android";
         DeviceHost.PackageName = (string)XElement.Load(Path.Combine(_appFolder, "AndroidManifest.xml")).Attribute("package")!;
         DeviceHost.ResourcesFolder = Path.Combine(_appFolder, "Resources");
         DeviceHost.DataFolder = DataFolder;

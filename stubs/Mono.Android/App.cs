@@ -42,8 +42,6 @@ namespace Android.Util
     public class DisplayMetrics
     {
         public DisplayMetricsDensity DensityDpi => (DisplayMetricsDensity)DeviceHost.DensityDpi;
-        public int WidthPixels => DeviceHost.ScreenWidth;
-        public int HeightPixels => DeviceHost.ScreenHeight;
     }
 }
 
@@ -107,10 +105,6 @@ namespace Android.Content
             Data = data;
             return this;
         }
-    }
-
-    public interface IDialogInterface
-    {
     }
 
     public class DialogClickEventArgs(int which) : EventArgs

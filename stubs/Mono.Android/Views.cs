@@ -234,8 +234,6 @@ namespace Android.Views
 
         internal IReadOnlyList<View> Children => _children;
 
-        public int ChildCount => _children.Count;
-
         public void AddView(View child)
         {
             _children.Add(child);
