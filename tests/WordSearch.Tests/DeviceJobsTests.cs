@@ -138,10 +138,26 @@ public sealed class DeviceJobsTests : IDisposable
         phone.Tap("Difficult");
         phone.Tap("Light background");
         phone.Back();
-        phone.Tap("Start");
-        var board = WaitForBoard(phone);
-        var words = WordsToFind(board);
-        var finds = Solve(phone, words);
+        string board;
+        List<string> words;
+        List<Find> finds;
+        var games = 0;
+        do
+        {
+            // Each word runs diagonally only by chance, so an odd board has none: the game is
+            // left and a new one started, a few times at most.
+            if (games++ > 0)
+            {
+                phone.Back();
+                phone.Answer("Yes");
+            }
+
+            phone.Tap("Start");
+            board = WaitForBoard(phone);
+            words = WordsToFind(board);
+            finds = Solve(phone, words);
+        }
+        while (games < 5 && !finds.Any(f => f.From.Row != f.To.Row && f.From.Col != f.To.Col));
 
         Assert.Contains("board (light background):", board);
         Assert.Equal(15, words.Count);
