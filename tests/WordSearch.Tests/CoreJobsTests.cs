@@ -114,6 +114,10 @@ public class CoreJobsTests
         // The letter is drawn in the middle of its cell, in black.
         var centre = Enumerable.Range(-8, 16).SelectMany(dx => Enumerable.Range(-8, 16).Select(dy => plain[58 + (answer.Col * 36) + dx, 98 + (answer.Row * 36) + dy]));
         Assert.Contains(centre, p => p.R < 60 && p.G < 60 && p.B < 60);
+        // The word list under the grid wraps within the grid's width instead of running off the image.
+        var wordList = Enumerable.Range(620, 188).SelectMany(y => Enumerable.Range(0, 620).Where(x => plain[x, y].R < 60).Select(x => (X: x, Y: y))).ToList();
+        Assert.InRange(wordList.Max(p => p.X), 500, 579);
+        Assert.True(wordList.Max(p => p.Y) > 690, "the words take a second line");
     }
 
     [Fact]

@@ -177,7 +177,7 @@ public sealed class PuzzleExporter
             if (options.ShowWordList)
             {
                 // The word list starts 24 pixels below the grid, and its text sits 28 pixels below
-                // the heading.
+                // the heading, wrapped to the grid's width.
                 var wordListY = startY + gridHeight + wordListPadding;
                 ctx.DrawText(
                     "Find these words:",
@@ -187,10 +187,9 @@ public sealed class PuzzleExporter
 
                 var wordListText = string.Join("   ", puzzle.Words.OrderBy(w => w));
                 ctx.DrawText(
+                    new RichTextOptions(bodyFont) { Origin = new PointF(gridPadding, wordListY + 28), WrappingLength = gridWidth },
                     wordListText,
-                    bodyFont,
-                    Color.Black,
-                    new PointF(gridPadding, wordListY + 28));
+                    Color.Black);
             }
         });
 
