@@ -148,6 +148,20 @@ public class CoreJobsTests
         }
     }
 
+    [Fact]
+    public void Removing_a_word_keeps_the_letters_of_a_crossing_word_still_placed()
+    {
+        var grid = new WordSearchGrid(3, 3);
+        var cat = new WordPlacement("CAT", new GridPosition(0, 0), Direction.Right);
+        GridHelpers.PlaceWord(grid, "CAT", cat.Start, cat.Direction);
+        GridHelpers.PlaceWord(grid, "COW", new GridPosition(0, 0), Direction.Down);
+
+        GridHelpers.RemoveWord(grid, "COW", new GridPosition(0, 0), Direction.Down, [cat]);
+
+        Assert.Equal("CAT", TextAt(grid, cat));
+        Assert.Equal("C\0\0", grid.ReadWord(new GridPosition(0, 0), Direction.Down, 3));
+    }
+
     private static bool Covers(WordPlacement p, GridPosition cell)
     {
         var pos = p.Start;

@@ -102,25 +102,33 @@ public static class GridHelpers
 
     /// <summary>
     /// Clears the cells along a placed word, restoring them to their
-    /// uninitialized state. Useful for backtracking generators.
+    /// uninitialized state, except the letters of the words in
+    /// <paramref name="stillPlaced"/>. Useful for backtracking generators.
     /// </summary>
     public static void RemoveWord(
         WordSearchGrid grid,
         string word,
         GridPosition start,
-        Direction direction)
+        Direction direction,
+        IEnumerable<WordPlacement> stillPlaced)
     {
         var current = start;
 
         for (var i = 0; i < word.Length; i++)
         {
-            // Also clears letters shared with crossing words that are still placed.
+            // Also clears letters shared with crossing words that are still placed; those are
+            // written again below.
             grid[current] = '\0';
 
             if (i < word.Length - 1)
             {
                 current = current.Offset(direction);
             }
+        }
+
+        foreach (var placed in stillPlaced)
+        {
+            PlaceWord(grid, placed.IsReversed ? WordHelpers.Reverse(placed.Word) : placed.Word, placed.Start, placed.Direction);
         }
     }
 

@@ -63,22 +63,13 @@ public sealed class BacktrackingGenerator : IWordSearchGenerator
                     return true;
                 }
 
-                // RemoveWord also clears letters this word shared with earlier words, so those
-                // are written again.
                 placed.RemoveAt(placed.Count - 1);
-                GridHelpers.RemoveWord(grid, word.Text, start, direction);
-                foreach (var earlier in placed)
-                {
-                    GridHelpers.PlaceWord(grid, TextOf(earlier), earlier.Start, earlier.Direction);
-                }
+                GridHelpers.RemoveWord(grid, word.Text, start, direction, placed);
             }
 
             return false;
         }
     }
-
-    private static string TextOf(WordPlacement placement) =>
-        placement.IsReversed ? WordHelpers.Reverse(placement.Word) : placement.Word;
 
     private static void Shuffle<T>(IList<T> items, Random random)
     {
