@@ -157,16 +157,16 @@ namespace WordSearch.Core.GeneratorNG
 
 			WordList = GenerateBoard(wordList);
 
-			// A count divided by itself is 1 when nonzero and NaN when zero, so with no decoys or
-			// crossings the multiplier becomes NaN and Math.Max(0.5, NaN) stays NaN.
+			// Each term is the share of its target reached: decoys, crossings, diagonals and
+			// reversals.
 			_difficultymult *=
-				(_numactdecoys/(double) _numactdecoys +
-				 _numactcrossings/ (double)_numactcrossings +
+				(_numactdecoys/(double) _numDecoys +
+				 _numactcrossings/ (double)_numCrossings +
 				_numactdiags/(0.4* _words) +
 				_numrevs/(0.001 + _reverseProb * _words))/4;
 
-			// Floors the multiplier at 0.5; for example Easy with 1 diagonal and 0 reversals gives
-			// (1+1+1/3.2+0)/4 = 0.58.
+			// Floors the multiplier at 0.5; for example Easy with both decoys, 1 diagonal and 0
+			// reversals gives (1+1+1/3.2+0)/4 = 0.58.
 			_difficultymult = Math.Max(0.5, _difficultymult);
 		}
 
@@ -189,6 +189,8 @@ namespace WordSearch.Core.GeneratorNG
 			while (!isFinished)
 			{
 				ct.ThrowIfCancellationRequested();
+				// Each attempt starts on an empty grid, so no letters of a failed attempt remain.
+				ResetBoard();
 				_numactcrossings = 0;
 				_numactdiags = 0;
 				_numrevs = 0;
@@ -296,6 +298,7 @@ namespace WordSearch.Core.GeneratorNG
 					ct.ThrowIfCancellationRequested();
 					var num10 = random.NextDouble();
 					direct_reversed = false;
+					index3 = original_word.ToCharArray();
 					// One draw sets both direction and reversal; for example with _reverseProb 0.4
 					// only vertical and some horizontal words are reversed.
 					if (num10 < 0.3)
@@ -307,8 +310,8 @@ namespace WordSearch.Core.GeneratorNG
 					if (num10 < _reverseProb)
 					{
 						direct_reversed = true;
-						// Reversal accumulates across retries, so a word may flip back and forth
-						// between tries.
+						// Each try starts from the word as written, so only this try's draw reverses
+						// it.
 						index3 = Reverse(index3);
 					}
 
