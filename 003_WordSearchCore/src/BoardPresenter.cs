@@ -115,7 +115,7 @@ namespace WordSearch.Core
                     stream = assembly.GetManifestResourceStream("WordSearch.Words.en.23047.dic");
                 }
                 // Blank lines pass the length filter, so the list may contain empty entries.
-                var sr = new System.IO.StreamReader(stream);
+                using var sr = new System.IO.StreamReader(stream);
                 while (!sr.EndOfStream)
                 {
                     var w = sr.ReadLine();
@@ -280,14 +280,14 @@ namespace WordSearch.Core
             _page.ShowProgress();
             _view.ClearLog();
             _view.PrepareGrid();
-            // The source cancels itself after five minutes, which also bounds the retry loop in
-            // generatePuzzle.
-            tokenSource2 = new CancellationTokenSource(TimeSpan.FromMinutes(5));
+            // The source is cancelled after the five-minute wait below, or when the page is left,
+            // which also bounds the retry loop in generatePuzzle.
+            tokenSource2 = new CancellationTokenSource();
             ct = tokenSource2.Token;
 
             var t1 = Task.Factory.StartNew(bw_DoWork, ct);
-            // Waits on a pool thread so the UI thread is not blocked during generation; the wait
-            // matches the five-minute token timeout.
+            // Waits on a pool thread so the UI thread is not blocked during generation; only the
+            // wait times out, so a worker that has not finished by then is always reported below.
             await Task.Factory.StartNew(() =>
             {
                 t1.Wait(TimeSpan.FromSeconds(300));
