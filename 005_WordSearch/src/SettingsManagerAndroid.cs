@@ -40,9 +40,14 @@ namespace WordSearch
 			var prefs = PreferenceManager.GetDefaultSharedPreferences(_context);
 			var editor = prefs.Edit();
 
-			// Every value is written as a string, and a non-string value becomes null, so only
-			// string settings survive a round trip through GetSetting.
-			editor.PutString(key, value as string);
+			// Booleans and integers are written with their own type, so GetSetting reads them back
+			// as T; any other value is written as a string, and a non-string one becomes null.
+			if (value is bool boolValue)
+				editor.PutBoolean(key, boolValue);
+			else if (value is int intValue)
+				editor.PutInt(key, intValue);
+			else
+				editor.PutString(key, value as string);
 			// Apply writes asynchronously, but the in-memory preferences already hold the new
 			// value for the next read.
 			editor.Apply();

@@ -121,6 +121,8 @@ namespace Android.Content
     public interface ISharedPreferencesEditor
     {
         ISharedPreferencesEditor PutString(string key, string? value);
+        ISharedPreferencesEditor PutBoolean(string key, bool value);
+        ISharedPreferencesEditor PutInt(string key, int value);
         void Apply();
     }
 }
@@ -140,15 +142,27 @@ namespace Android.Preferences
 
         private sealed class FilePreferences(string path) : ISharedPreferences, ISharedPreferencesEditor
         {
-            private readonly Dictionary<string, string?> _changes = new();
+            private readonly Dictionary<string, object?> _changes = new();
 
+            /// <summary>Strings as text, booleans and integers typed, as Android keeps them.</summary>
             public IDictionary<string, object> All => !File.Exists(path)
                 ? new Dictionary<string, object>()
-                : XElement.Load(path).Elements("string").ToDictionary(e => (string)e.Attribute("name")!, e => (object)e.Value);
+                : XElement.Load(path).Elements().ToDictionary(e => (string)e.Attribute("name")!, e => e.Name.LocalName switch
+                {
+                    "boolean" => (object)(bool)e.Attribute("value")!,
+                    "int" => (int)e.Attribute("value")!,
+                    _ => e.Value,
+                });
 
             public ISharedPreferencesEditor Edit() => this;
 
-            public ISharedPreferencesEditor PutString(string key, string? value)
+            public ISharedPreferencesEditor PutString(string key, string? value) => Put(key, value);
+
+            public ISharedPreferencesEditor PutBoolean(string key, bool value) => Put(key, value);
+
+            public ISharedPreferencesEditor PutInt(string key, int value) => Put(key, value);
+
+            private ISharedPreferencesEditor Put(string key, object? value)
             {
                 _changes[key] = value;
                 return this;
@@ -156,7 +170,7 @@ namespace Android.Preferences
 
             public void Apply()
             {
-                var values = All.ToDictionary(p => p.Key, p => (string?)p.Value);
+                var values = All.ToDictionary(p => p.Key, p => (object?)p.Value);
                 foreach (var change in _changes)
                 {
                     values[change.Key] = change.Value;
@@ -164,8 +178,9 @@ namespace Android.Preferences
 
                 _changes.Clear();
                 Directory.CreateDirectory(Path.GetDirectoryName(path)!);
-                new XElement("map", values.Where(v => v.Value != null)
-                    .Select(v => new XElement("string", new XAttribute("name", v.Key), v.Value))).Save(path);
+                new XElement("map", values.Where(v => v.Value != null).Select(v => v.Value is string
+                    ? new XElement("string", new XAttribute("name", v.Key), v.Value)
+                    : new XElement(v.Value is bool ? "boolean" : "int", new XAttribute("name", v.Key), new XAttribute("value", v.Value!)))).Save(path);
             }
         }
     }

@@ -2,6 +2,7 @@ using System.Runtime.ExceptionServices;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using System.Xml.Serialization;
+using Shared.Portable.Settings;
 using WordSearch.Core.Models;
 using WordSearch.Core.Settings;
 using WordSearch.Core.Solving;
@@ -61,6 +62,10 @@ public sealed class DeviceJobsTests : IDisposable
         var restarted = again.Screen();
         again.Tap("Settings");
         var kept = again.Screen();
+        // The Android head's settings store keeps a boolean or an integer with its type.
+        var store = (ISettingManager)Activator.CreateInstance(Type.GetType("WordSearch.SettingsManagerAndroid, WordSearch.Droid")!, new Android.Content.Context())!;
+        store.SetSetting("Sound", true);
+        store.SetSetting("Level", 3);
 
         Assert.Contains("toast: Trophy unlocked: Customize", settings);
         Assert.Contains("Difficult: off", settings);
@@ -70,6 +75,7 @@ public sealed class DeviceJobsTests : IDisposable
         Assert.Contains("Light background: on", kept);
         Assert.Contains("English : on", kept);
         Assert.DoesNotContain("toast:", kept);
+        Assert.Equal((true, 3), (store.GetSetting("Sound", false), store.GetSetting("Level", 0)));
     });
 
     [Fact]
