@@ -157,14 +157,24 @@ public partial class MainWindow : Window
             ShowAnswerKey = ExportAnswerKeyCheckBox.IsChecked == true,
         };
 
-        // Any extension other than "pdf" produces a PNG.
-        byte[] bytes = extension == "pdf"
-            ? _exporter.ExportPdf(_puzzle, options)
-            : _exporter.ExportPng(_puzzle, options);
+        try
+        {
+            // Any extension other than "pdf" produces a PNG.
+            byte[] bytes = extension == "pdf"
+                ? _exporter.ExportPdf(_puzzle, options)
+                : _exporter.ExportPng(_puzzle, options);
 
-        System.IO.File.WriteAllBytes(dialog.FileName, bytes);
-        SetStatus($"Exported to {System.IO.Path.GetFileName(dialog.FileName)}.", isError: false);
-        SetHeaderStatus("Export complete", success: true);
+            // A file locked by another program, or a folder without write access, throws here;
+            // the catch below shows its message in the status banner.
+            System.IO.File.WriteAllBytes(dialog.FileName, bytes);
+            SetStatus($"Exported to {System.IO.Path.GetFileName(dialog.FileName)}.", isError: false);
+            SetHeaderStatus("Export complete", success: true);
+        }
+        catch (Exception ex)
+        {
+            SetStatus(ex.Message, isError: true);
+            SetHeaderStatus("Export failed", success: false);
+        }
     }
 
     /// <summary>
