@@ -14,7 +14,7 @@ namespace Achievements
 			get { return _unlockAmount ?? 0; }
 			set
 			{
-				if (_unlockAmount <= 0 || _unlockAmount.HasValue)
+				if (value <= 0 || _unlockAmount.HasValue)
 				{
 					throw new ArgumentException("UnlockAmount");
 				}
