@@ -2,13 +2,10 @@ using System;
 
 namespace JetBrains.Annotations
 {
-	/// <summary>
-	/// Default 7 is Access, Assign and InstantiatedWithFixedConstructorSignature together.
-	/// </summary>
 	[Flags]
 	public enum ImplicitUseKindFlags
 	{
-		Default = 7,
+		Default = Access | Assign | InstantiatedWithFixedConstructorSignature,
 		Access = 1,
 		Assign = 2,
 		InstantiatedWithFixedConstructorSignature = 4,
@@ -18,12 +15,9 @@ namespace JetBrains.Annotations
 	[Flags]
 	public enum ImplicitUseTargetFlags
 	{
-		Default = 1,
+		Default = Itself,
 		Itself = 1,
 		Members = 2,
-		/// <summary>
-		/// WithMembers 3 is Itself plus Members.
-		/// </summary>
-		WithMembers = 3
+		WithMembers = Itself | Members
 	}
 }
