@@ -180,10 +180,10 @@ namespace WordSearch.Core.GeneratorNG
 
 			var isFinished = false;
 			var longString = "";
-			var num1 = 0;
-			List<string> list = null;
+			var placedLetters = 0;
+			List<string> chosenWords = null;
 			var wordInfoList = new List<WordInfo>();
-			var num2 = 0;
+			var placedCount = 0;
 			// Unbounded except by cancellation; word lists that can never satisfy the settings
 			// make this loop forever.
 			while (!isFinished)
@@ -195,42 +195,39 @@ namespace WordSearch.Core.GeneratorNG
 				_numactdiags = 0;
 				_numrevs = 0;
 				_numactdecoys = 0;
-				num2 = 0;
+				placedCount = 0;
 				wordInfoList = new List<WordInfo>();
-				num1 = 0;
-				var num13 = 0;
-				var num4 = -1d;
-				var index = computeDifficultyIndex();
-				var num5 = 0d;
-				var num6 = 0;
-				var num7 = -1d;
-				List<string> list3 = null;
-				longString = Text(dictionary, num2, num13, wordInfoList, num5, oldDifficulty, num4, index, num6, num7, list3, out isFinished, ref num1, ref list);
+				placedLetters = 0;
+				var crossings = 0;
+				var intersection = -1d;
+				var intersectionRange = computeDifficultyIndex();
+				var averageLength = 0d;
+				var tries = 0;
+				var bestIntersection = -1d;
+				List<string> bestWords = null;
+				longString = PickAndPlaceWords(dictionary, placedCount, crossings, wordInfoList, averageLength, oldDifficulty, intersection, intersectionRange, tries, bestIntersection, bestWords, out isFinished, ref placedLetters, ref chosenWords);
 			}
 
-			var num14 = 0;
-			var num8 = 0;
-			num14 = Num10(num14, num1, list, out num8);
-			_numactdecoys = num14;
+			_numactdecoys = PlaceDecoys(0, placedLetters, chosenWords, out var decoyTries);
 
-			num14 = 0;
+			var fillerCount = 0;
 			// Picks which filler cell, modulo _numRandoms, gets a fully random letter instead of
 			// one drawn from the words' letters.
-			var maxValue = random.Next(_numRandoms);
-			for (var index2 = 0; index2 < ROWS; index2++)
+			var randomSlot = random.Next(_numRandoms);
+			for (var row = 0; row < ROWS; row++)
 			{
-				for (var index3 = 0; index3 < COLS; index3++)
-					if (Grid[index2, index3] == new char())
+				for (var column = 0; column < COLS; column++)
+					if (Grid[row, column] == new char())
 					{
 						// Filler letters come from the concatenated chosen words, so blanks look
 						// like the hidden words and give fewer clues.
 						var ch = longString.ToCharArray()[random.Next(longString.Length)];
-						// With num8 at 20 the decoy pass used all its tries, and random letters
+						// With decoyTries at 20 the decoy pass used all its tries, and random letters
 						// are then skipped.
-						if (oldDifficulty != Difficulty.Expert && num14%_numRandoms == maxValue && num8 != 20)
+						if (oldDifficulty != Difficulty.Expert && fillerCount%_numRandoms == randomSlot && decoyTries != 20)
 							ch = random.GetChar();
-						Grid[index2, index3] = ch;
-						num14++;
+						Grid[row, column] = ch;
+						fillerCount++;
 					}
 			}
 
@@ -240,79 +237,79 @@ namespace WordSearch.Core.GeneratorNG
 
 		/// <summary>
 		/// Picks words until intersection and average length fit the difficulty, then places each;
-		/// flag reports full success.
+		/// isFinished reports full success.
 		/// </summary>
-		private string Text(List<string> dictionary, int num2, int num3, List<WordInfo> list2, double num5, Difficulty difficulty, double num4, double[] array, int num6, double num7, List<string> list3, out bool flag, ref int num, ref List<string> list)
+		private string PickAndPlaceWords(List<string> dictionary, int placedCount, int crossings, List<WordInfo> placedWords, double averageLength, Difficulty difficulty, double intersection, double[] intersectionRange, int tries, double bestIntersection, List<string> bestWords, out bool isFinished, ref int placedLetters, ref List<string> chosenWords)
 		{
 			// After 20 picks the length rule is dropped, but the intersection range must still be
 			// met, so the loop can keep going.
-			while (num4 < array[0] || num4 > array[1] ||
-				   (num6 < 20 && ((num5 < _lens[difficulty][0]) || (num5 > _lens[difficulty][1]))))
+			while (intersection < intersectionRange[0] || intersection > intersectionRange[1] ||
+				   (tries < 20 && ((averageLength < _lens[difficulty][0]) || (averageLength > _lens[difficulty][1]))))
 			{
 				ct.ThrowIfCancellationRequested();
-				num5 = 0;
+				averageLength = 0;
 				// Each pick draws _words distinct entries; the dictionary must hold at least
 				// _words words or indexing fails.
-				list = new List<string>(_words);
+				chosenWords = new List<string>(_words);
 				var collection = new List<string>(dictionary);
 				for (var index = 0; index < _words; index++)
 				{
-					var index2 = random.Next(collection.Count);
-					list.Add(collection[index2]);
-					num5 += collection[index2].Length;
-					collection.RemoveAt(index2);
+					var picked = random.Next(collection.Count);
+					chosenWords.Add(collection[picked]);
+					averageLength += collection[picked].Length;
+					collection.RemoveAt(picked);
 				}
-				num5 /= _words;
-				num4 = computeIndex(list);
-				if (num4 > num7)
+				averageLength /= _words;
+				intersection = computeIndex(chosenWords);
+				if (intersection > bestIntersection)
 				{
-					num7 = num4;
-					list3 = list;
+					bestIntersection = intersection;
+					bestWords = chosenWords;
 				}
-				num6++;
+				tries++;
 			}
 
 			// After exactly 20 picks the best-intersection list wins over the last drawn one.
-			if (num6 == 20)
-				list = list3;
+			if (tries == 20)
+				chosenWords = bestWords;
 
 			var text = "";
-			foreach (var str in list)
+			foreach (var str in chosenWords)
 				text += str;
 
 
 
-			var flag2 = false;
-			foreach (var original_word in list)
+			var aborted = false;
+			foreach (var original_word in chosenWords)
 			{
-				if (flag2)
+				if (aborted)
 					break;
-				var index3 = original_word.ToCharArray();
-				var numArray = new[] {-1, -1};
+				var letters = original_word.ToCharArray();
+				var start = new[] {-1, -1};
 				var direction = Direction.Diagonal;
-				num6 = 0;
+				tries = 0;
 				var reversed = false;
 				var direct_reversed = false;
-				while (numArray[0] == -1 && num6 < 20)
+				while (start[0] == -1 && tries < 20)
 				{
 					ct.ThrowIfCancellationRequested();
-					var num10 = random.NextDouble();
+					var draw = random.NextDouble();
 					direct_reversed = false;
-					index3 = original_word.ToCharArray();
+					letters = original_word.ToCharArray();
 					// One draw sets both direction and reversal; for example with _reverseProb 0.4
 					// only vertical and some horizontal words are reversed.
-					if (num10 < 0.3)
+					if (draw < 0.3)
 						direction = Direction.Vertical;
-					else if (num10 < 0.6)
+					else if (draw < 0.6)
 						direction = Direction.Horizontal;
 					else
 						direction = Direction.Diagonal;
-					if (num10 < _reverseProb)
+					if (draw < _reverseProb)
 					{
 						direct_reversed = true;
 						// Each try starts from the word as written, so only this try's draw reverses
 						// it.
-						index3 = Reverse(index3);
+						letters = Reverse(letters);
 					}
 
 
@@ -322,127 +319,126 @@ namespace WordSearch.Core.GeneratorNG
 						case Direction.Horizontal:
 							// Crossing is only asked for while the quota is unmet, within a retry
 							// limit, and once two words are on the board.
-							numArray = GetLine(Grid, direction, new string(index3), num3 < _numCrossings && num6 < COLS &&
-																						list2.Count > 1);
+							start = GetLine(Grid, direction, new string(letters), crossings < _numCrossings && tries < COLS &&
+																						placedWords.Count > 1);
 							break;
 						case Direction.Vertical:
-							numArray = GetLine(Grid, direction, new string(index3), num3 < _numCrossings && num6 < ROWS &&
-																						list2.Count > 1);
+							start = GetLine(Grid, direction, new string(letters), crossings < _numCrossings && tries < ROWS &&
+																						placedWords.Count > 1);
 							break;
 						case Direction.Diagonal:
-							numArray = GetLine(Grid, direction, new string(index3),
-								num3 < _numCrossings && // verifica di aver raggiunto il num di crossings
-								num6 < Math.Min(COLS, ROWS) && // verifica del numero di tentativi
-								list2.Count > 1); // verifica che ci sia una parola presente
+							start = GetLine(Grid, direction, new string(letters),
+								crossings < _numCrossings && // verifica di aver raggiunto il num di crossings
+								tries < Math.Min(COLS, ROWS) && // verifica del numero di tentativi
+								placedWords.Count > 1); // verifica che ci sia una parola presente
 							break;
 					}
 
 
 					// A diagonal result above 999 means an up-right line starting at a bottom row,
 					// and the word letters were matched reversed.
-					if (direction == Direction.Diagonal && numArray[0] > 999)
+					if (direction == Direction.Diagonal && start[0] > 999)
 					{
 						reversed = true;
-						numArray[0] -= 1000;
-						numArray[1] -= 1000;
-						index3 = Reverse(index3);
+						start[0] -= 1000;
+						start[1] -= 1000;
+						letters = Reverse(letters);
 					}
 
 
 					// Results above 99 mark a crossing placement; the offset is removed to get
 					// real coordinates.
-					if (numArray [0] > 99)
+					if (start [0] > 99)
 					{
-						numArray[0] -= 100;
-						numArray[1] -= 100;
-						num3++;
+						start[0] -= 100;
+						start[1] -= 100;
+						crossings++;
 						break;
 					}
-					num6++;
+					tries++;
 				}
-				_numactcrossings = num3;
+				_numactcrossings = crossings;
 
 				if (direct_reversed)
 					_numrevs++;
 
 				// After 20 failed tries the board is cleared and the remaining words are skipped,
 				// so this attempt is retried.
-				if (num6 >= 20)
+				if (tries >= 20)
 				{
 					ResetBoard();
-					flag2 = true;
+					aborted = true;
 				}
 				else
 				{
-					for (var index2 = 0; index2 < index3.Length; index2++)
+					for (var i = 0; i < letters.Length; i++)
 						if (direction == Direction.Horizontal)
-							Grid[numArray[0], numArray[1] + index2] = index3[index2];
+							Grid[start[0], start[1] + i] = letters[i];
 						else if (direction == Direction.Vertical)
-							Grid[numArray[0] + index2, numArray[1]] = index3[index2];
+							Grid[start[0] + i, start[1]] = letters[i];
 						else
 						{
 							if (reversed)
-								Grid[numArray[0] - index2, numArray[1] + index2] = index3[index2];
+								Grid[start[0] - i, start[1] + i] = letters[i];
 							else
-								Grid[numArray[0] + index2, numArray[1] + index2] = index3[index2];
+								Grid[start[0] + i, start[1] + i] = letters[i];
 						}
 
-					var numArray2 = new int[2];
+					var end = new int[2];
 					if (direction == Direction.Horizontal)
 					{
-						numArray2[0] = numArray[0];
-						numArray2[1] = numArray[1] + index3.Length - 1;
+						end[0] = start[0];
+						end[1] = start[1] + letters.Length - 1;
 					}
 					else if (direction == Direction.Vertical)
 					{
-						numArray2[0] = numArray[0] + index3.Length - 1;
-						numArray2[1] = numArray[1];
+						end[0] = start[0] + letters.Length - 1;
+						end[1] = start[1];
 					}
 					else
 					{
 						if (reversed)
 						{
-							numArray2[0] = numArray[0] - (index3.Length - 1);
-							numArray2[1] = numArray[1] + index3.Length - 1;
+							end[0] = start[0] - (letters.Length - 1);
+							end[1] = start[1] + letters.Length - 1;
 						}
 						else
 						{
-							numArray2[0] = numArray[0] + index3.Length - 1;
-							numArray2[1] = numArray[1] + index3.Length - 1;
+							end[0] = start[0] + letters.Length - 1;
+							end[1] = start[1] + letters.Length - 1;
 						}
 						_numactdiags++;
 					}
 
 					// Counts letters placed, which later caps how many decoy letters may be added.
-					num += original_word.Length;
-					list2.Add(new WordInfo(original_word, numArray[0], numArray[1], numArray2[0], numArray2[1],
-						num2 < _numSecretWords && (difficulty == Difficulty.Hard || difficulty == Difficulty.Expert)));
-					num2++;
+					placedLetters += original_word.Length;
+					placedWords.Add(new WordInfo(original_word, start[0], start[1], end[0], end[1],
+						placedCount < _numSecretWords && (difficulty == Difficulty.Hard || difficulty == Difficulty.Expert)));
+					placedCount++;
 				}
 			}
 
-			var flag3 = list2.Count == _words;
-			var flag4 = num3 == _numCrossings;
-			var num11 = !flag2 ? 1 : 0;
+			var allPlaced = placedWords.Count == _words;
+			var crossingsMet = crossings == _numCrossings;
 			// Success needs all words placed, crossings exactly at quota, and no aborted word.
-			flag = flag3 & flag4 & num11 != 0;
+			isFinished = allPlaced & crossingsMet & !aborted;
 			return text;
 		}
 
 
 
 		/// <summary>
-		/// Places up to _numDecoys word fragments in free lines; num11 counts tries, capped at 20,
+		/// Places up to _numDecoys word fragments in free lines; tries counts the tries, capped at 20,
 		/// and is returned for the filler step.
 		/// </summary>
-		private int Num10(int num10, int num, List<string> list, out int num11)
+		private int PlaceDecoys(int decoys, int placedLetters, List<string> words, out int tries)
 		{
-			num11 = 0;
+			tries = 0;
 			// Stops once about 98 letters fill the grid, or decoys or tries run out.
-			while (num < 98 && (num10 < _numDecoys && num11 < 20))
+			while (placedLetters < 98 && (decoys < _numDecoys && tries < 20))
 			{
 				ct.ThrowIfCancellationRequested();
-				var wd = list[random.Next(list.Count)];
+				var wd = words[random.Next(words.Count)];
 				var original_word = wd;
 
 				// Fragments are the first third of a word with at least two letters; for example a
@@ -471,20 +467,20 @@ namespace WordSearch.Core.GeneratorNG
 
 
 				// Decoys never cross existing letters; they only go on fully empty lines.
-				var numArray = GetLine(Grid, direction, wd, false);
+				var start = GetLine(Grid, direction, wd, false);
 				bool reversed = false;
 			
-				if (direction == Direction.Diagonal && numArray[0] > 999)
+				if (direction == Direction.Diagonal && start[0] > 999)
 				{
 					reversed = true;
-				    numArray[0] -= 1000;
-				    numArray[1] -= 1000;
+				    start[0] -= 1000;
+				    start[1] -= 1000;
 				    wd = new string(Reverse(wd.ToCharArray()));
 			    }
 
-				if ((numArray[0] == -1))
+				if ((start[0] == -1))
 				{
-					num11++;
+					tries++;
 				}
 				else
 				{
@@ -493,24 +489,24 @@ namespace WordSearch.Core.GeneratorNG
 					for (var index = 0; index < charArray.Length; index++)
 					{
 						if (direction == Direction.Horizontal)
-							Grid[numArray[0], numArray[1] + index] = charArray[index];
+							Grid[start[0], start[1] + index] = charArray[index];
 						else if (direction == Direction.Vertical)
-							Grid[numArray[0] + index, numArray[1]] = charArray[index];
+							Grid[start[0] + index, start[1]] = charArray[index];
 						else
 						{
 							if (reversed)
-								Grid[numArray[0] - index, numArray[1] + index] = charArray[index];
+								Grid[start[0] - index, start[1] + index] = charArray[index];
 							else
-								Grid[numArray[0] + index, numArray[1] + index] = charArray[index];
+								Grid[start[0] + index, start[1] + index] = charArray[index];
 						}
-						num++;
+						placedLetters++;
 					}
-					num10++;
-					num11++;
+					decoys++;
+					tries++;
 
 				}
 			}
-			return num10;
+			return decoys;
 		}
 		/// <summary>
 		/// Returns the row and column of a fitting start cell, or {-1, -1}; with cross, only a line
@@ -521,61 +517,61 @@ namespace WordSearch.Core.GeneratorNG
 			if (dir == Direction.Diagonal)
 				return GetLineDiag(arr, str, cross);
 			var length = str.Length;
-			int maxValue;
+			int startCount;
 
 			if (dir == Direction.Horizontal)
-				maxValue = COLS - length + 1;
+				startCount = COLS - length + 1;
 			else
-				maxValue = ROWS - length + 1;
+				startCount = ROWS - length + 1;
 
 			// Scanning starts at a random offset and wraps, so every start is tried but the first
 			// pick varies.
-			var num4 = _rnd.Next(maxValue);
-			var numArray = new[] {-1, -1};
-			var num5 = maxValue;
-			var num6 = maxValue;
+			var offset = _rnd.Next(startCount);
+			var notFound = new[] {-1, -1};
+			var rowCount = startCount;
+			var columnCount = startCount;
 			if (dir == Direction.Horizontal)
-				num5 = ROWS;
+				rowCount = ROWS;
 			else if (dir == Direction.Vertical)
-				num6 = COLS;
-			var stringBuilder1 = new StringBuilder(str.ToUpperInvariant());
-			for (var index1 = 0; index1 < num5; index1++)
+				columnCount = COLS;
+			var word = new StringBuilder(str.ToUpperInvariant());
+			for (var i = 0; i < rowCount; i++)
 			{
-				for (var index2 = 0; index2 < num6; index2++)
+				for (var j = 0; j < columnCount; j++)
 				{
-					var num7 = 0;
-					var index3 = (num4 + index1)%num5;
-					var index4 = (num4 + index2)%num6;
+					var letterSum = 0;
+					var row = (offset + i)%rowCount;
+					var column = (offset + j)%columnCount;
 
-					var stringBuilder2 = new StringBuilder();
-					for (var index5 = 0; index5 < length; index5++)
+					var line = new StringBuilder();
+					for (var k = 0; k < length; k++)
 					{
 						if (dir == Direction.Horizontal)
 						{
 							// Summing char codes is zero only when every cell on the line is
 							// empty.
-							num7 += (int) arr[index3, index4 + index5];
-							if (arr[index3, index4 + index5] != new char())
-								stringBuilder2.Append(char.ToUpperInvariant(arr[index3, index4 + index5]));
+							letterSum += arr[row, column + k];
+							if (arr[row, column + k] != new char())
+								line.Append(char.ToUpperInvariant(arr[row, column + k]));
 							else
-								stringBuilder2.Append(char.ToUpperInvariant(stringBuilder1[index5]));
+								line.Append(char.ToUpperInvariant(word[k]));
 						}
 						else if (dir == Direction.Vertical)
 						{
-							num7 += (int) arr[index3 + index5, index4];
-							if (arr[index3 + index5, index4] != new char())
-								stringBuilder2.Append(char.ToUpperInvariant(arr[index3 + index5, index4]));
+							letterSum += arr[row + k, column];
+							if (arr[row + k, column] != new char())
+								line.Append(char.ToUpperInvariant(arr[row + k, column]));
 							else
-								stringBuilder2.Append(char.ToUpperInvariant(stringBuilder1[index5]));
+								line.Append(char.ToUpperInvariant(word[k]));
 						}
 					}
-					if (cross && (stringBuilder1.ToString().Equals(stringBuilder2.ToString()) && num7 != 0))
-						return new[] {100 + index3, 100 + index4};
-					if (!cross && num7 == 0)
-						return new[] {index3, index4};
+					if (cross && (word.ToString().Equals(line.ToString()) && letterSum != 0))
+						return new[] {100 + row, 100 + column};
+					if (!cross && letterSum == 0)
+						return new[] {row, column};
 				}
 			}
-			return numArray;
+			return notFound;
 		}
 
 		/// <summary>
@@ -585,62 +581,62 @@ namespace WordSearch.Core.GeneratorNG
 		private int[] GetLineDiag(char[,] arr, string str, bool cross)
 		{
 			var length = str.Length;
-			var index1 = Math.Min(COLS, ROWS) - length + 1;
-			var index2 = _rnd.Next(index1);
-			var numArray = new[] {-1, -1};
-			var num1 = _rnd.Next(100);
-			var stringBuilder1 = new StringBuilder(str.ToUpperInvariant());
-			for (var index3 = 0; index3 < 2; index3++)
+			var startCount = Math.Min(COLS, ROWS) - length + 1;
+			var offset = _rnd.Next(startCount);
+			var notFound = new[] {-1, -1};
+			var orientation = _rnd.Next(100);
+			var word = new StringBuilder(str.ToUpperInvariant());
+			for (var pass = 0; pass < 2; pass++)
 			{
 				ct.ThrowIfCancellationRequested();
-				var func = new Func<int, bool>(j => j < index1);
-				var index4 = 0;
-				if (num1%2 == 0)
+				var inRange = new Func<int, bool>(j => j < startCount);
+				var row = 0;
+				if (orientation%2 == 0)
 				{
 					// Up-right scans start at length+1, so some start rows are skipped in this
 					// pass.
-					index4 = length + 1;
-					func = j => j < Math.Min(COLS, ROWS);
-					stringBuilder1 =
-						new StringBuilder(new string(Reverse(stringBuilder1.ToString().ToCharArray())).ToUpperInvariant());
+					row = length + 1;
+					inRange = j => j < Math.Min(COLS, ROWS);
+					word =
+						new StringBuilder(new string(Reverse(word.ToString().ToCharArray())).ToUpperInvariant());
 				}
-				for (var index5 = index4; func(index5); ++index5)
+				for (var rowStep = row; inRange(rowStep); ++rowStep)
 				{
 					ct.ThrowIfCancellationRequested();
-					for (var index6 = 0; index6 < index1; ++index6)
+					for (var columnStep = 0; columnStep < startCount; ++columnStep)
 					{
-						var num2 = 0;
-						index4 = (index2 + index5)%index1;
-						if (num1%2 == 0)
-							index4 = Math.Min(COLS, ROWS) - 1 - (index2 + index5)%index1;
-						var index7 = (index2 + index6)%index1;
-						var stringBuilder2 = new StringBuilder();
-						var func1 = new Func<int, int>(s => index4 + s);
-						if (num1%2 == 0)
-							func1 = s => index4 - s;
-						for (var index8 = 0; index8 < length; ++index8)
+						var letterSum = 0;
+						row = (offset + rowStep)%startCount;
+						if (orientation%2 == 0)
+							row = Math.Min(COLS, ROWS) - 1 - (offset + rowStep)%startCount;
+						var column = (offset + columnStep)%startCount;
+						var line = new StringBuilder();
+						var rowAt = new Func<int, int>(s => row + s);
+						if (orientation%2 == 0)
+							rowAt = s => row - s;
+						for (var k = 0; k < length; ++k)
 						{
-							num2 += (int) arr[func1(index8), index7 + index8];
-							if (arr[func1(index8), index7 + index8] != new char())
-								stringBuilder2.Append(char.ToUpperInvariant(arr[func1(index8), index7 + index8]));
+							letterSum += arr[rowAt(k), column + k];
+							if (arr[rowAt(k), column + k] != new char())
+								line.Append(char.ToUpperInvariant(arr[rowAt(k), column + k]));
 							else
-								stringBuilder2.Append(stringBuilder1[index8]);
+								line.Append(word[k]);
 						}
-						var num3 = num1%2 == 0 ? 1000 : 0;
-						if (cross && (stringBuilder1.ToString().Equals(stringBuilder2.ToString()) && num2 != 0))
-							return new[] {num3 + 100 + index4, num3 + 100 + index7};
-						if (!cross && num2 == 0)
-							return new[] {num3 + index4, num3 + index7};
+						var upRightOffset = orientation%2 == 0 ? 1000 : 0;
+						if (cross && (word.ToString().Equals(line.ToString()) && letterSum != 0))
+							return new[] {upRightOffset + 100 + row, upRightOffset + 100 + column};
+						if (!cross && letterSum == 0)
+							return new[] {upRightOffset + row, upRightOffset + column};
 					}
 				}
 				// Restores the word's original order before the second pass tries the other
 				// diagonal direction.
-				if (index3 == 0 && num1%2 == 0)
-					stringBuilder1 =
-						new StringBuilder(new string(Reverse(stringBuilder1.ToString().ToCharArray())).ToUpperInvariant());
-				++num1;
+				if (pass == 0 && orientation%2 == 0)
+					word =
+						new StringBuilder(new string(Reverse(word.ToString().ToCharArray())).ToUpperInvariant());
+				++orientation;
 			}
-			return numArray;
+			return notFound;
 		}
 
 
@@ -654,10 +650,10 @@ namespace WordSearch.Core.GeneratorNG
 
 		private void ResetBoard()
 		{
-			for (var index1 = 0; index1 < ROWS; ++index1)
+			for (var row = 0; row < ROWS; ++row)
 			{
-				for (var index2 = 0; index2 < COLS; ++index2)
-					this.Grid[index1, index2] = new char();
+				for (var column = 0; column < COLS; ++column)
+					this.Grid[row, column] = new char();
 			}
 		}
 
@@ -682,7 +678,7 @@ namespace WordSearch.Core.GeneratorNG
 
 		private double computeIndex(List<string> list)
 		{
-			return (double) getIntersectionSize(list);
+			return getIntersectionSize(list);
 		}
 
 		/// <summary>
@@ -691,26 +687,26 @@ namespace WordSearch.Core.GeneratorNG
 		/// </summary>
 		private int getIntersectionSize(List<string> list)
 		{
-			var num = 0;
-			var dictionary = new Dictionary<char, bool>();
-			for (var index1 = 0; index1 < list.Count; ++index1)
+			var size = 0;
+			var counted = new Dictionary<char, bool>();
+			for (var i = 0; i < list.Count; ++i)
 			{
-				for (var index2 = index1 + 1; index2 < list.Count; ++index2)
+				for (var j = i + 1; j < list.Count; ++j)
 				{
-					var str1 = list[index1];
-					var str2 = list[index2];
-					for (var index3 = 0; index3 < str1.Length; ++index3)
+					var first = list[i];
+					var second = list[j];
+					for (var k = 0; k < first.Length; ++k)
 					{
-						var key = str1[index3];
-						if (str2.Contains(key.ToString()) && (!dictionary.ContainsKey(key) && !isVowel(key)))
+						var key = first[k];
+						if (second.Contains(key.ToString()) && (!counted.ContainsKey(key) && !isVowel(key)))
 						{
-							++num;
-							dictionary.Add(key, true);
+							++size;
+							counted.Add(key, true);
 						}
 					}
 				}
 			}
-			return num;
+			return size;
 		}
 
 		/// <summary>
