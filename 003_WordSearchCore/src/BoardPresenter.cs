@@ -37,7 +37,7 @@ namespace WordSearch.Core
         private readonly Shared.Portable.Settings.ISuspensionManager _suspensionManager;
         private bool _timerExit;
         private int _timeCounter;
-        private CancellationTokenSource tokenSource2;
+        private CancellationTokenSource tokenSource;
         private double _actualHeight;
         private double _actualWidth;
         private int _score;
@@ -69,7 +69,7 @@ namespace WordSearch.Core
         /// Builds the grid for non-easy games through GridGenerator at medium difficulty, then
         /// copies it across into column-major form.
         /// </summary>
-        private void generatePuzzle2()
+        private void generateDifficultPuzzle()
         {
             grid = new char[_columns][];
             for (int i = 0; i < _columns; i++)
@@ -282,23 +282,23 @@ namespace WordSearch.Core
             _view.PrepareGrid();
             // The source is cancelled after the five-minute wait below, or when the page is left,
             // which also bounds the retry loop in generatePuzzle.
-            tokenSource2 = new CancellationTokenSource();
-            ct = tokenSource2.Token;
+            tokenSource = new CancellationTokenSource();
+            ct = tokenSource.Token;
 
-            var t1 = Task.Factory.StartNew(bw_DoWork, ct);
+            var generation = Task.Factory.StartNew(bw_DoWork, ct);
             // Waits on a pool thread so the UI thread is not blocked during generation; only the
             // wait times out, so a worker that has not finished by then is always reported below.
             await Task.Factory.StartNew(() =>
             {
-                t1.Wait(TimeSpan.FromSeconds(300));
+                generation.Wait(TimeSpan.FromSeconds(300));
             });
             // The continuation only rethrows a generation fault.
-            t1.ContinueWith(t => { bw_RunWorkerCompleted(t); });
+            generation.ContinueWith(t => { bw_RunWorkerCompleted(t); });
             // If generation is still running after the wait, it is cancelled and the user is sent
             // back with a message.
-            if (!t1.IsCompleted)
+            if (!generation.IsCompleted)
             {
-                tokenSource2.Cancel();
+                tokenSource.Cancel();
                 await _page.ShowMessage(Res.CanceledGen);
                 _page.GoBack();
             }
@@ -322,7 +322,7 @@ namespace WordSearch.Core
                 }
                 else
                 {
-                    generatePuzzle2();
+                    generateDifficultPuzzle();
                 }
                 _timeCounter = 0;
                 // BeginGame is skipped after cancellation, so a page that was left does not start
@@ -386,12 +386,12 @@ namespace WordSearch.Core
                 _settings.CurrentGame.TimeCounter = _timeCounter;
                 _settings.CurrentGame.LogPoints = logPoints;
                 _settings.CurrentGame.WordsToFind = _viewModel.WordsToFind.ToList();
-                _suspensionManager.SetSessionState("CurrentGame", _settings.CurrentGame);
+                _suspensionManager.SetSessionState(CurrentGame.SupsensionKey, _settings.CurrentGame);
             }
             else
             {
                 // Clears the stored session entry so a finished or abandoned game is not resumed.
-                _suspensionManager.SetSessionState("CurrentGame", null);
+                _suspensionManager.SetSessionState(CurrentGame.SupsensionKey, null);
             }
         }
 
@@ -402,8 +402,8 @@ namespace WordSearch.Core
             {
                 _settings.ClearCurrentGame();
             }
-            if(tokenSource2 != null)
-                tokenSource2.Cancel();
+            if(tokenSource != null)
+                tokenSource.Cancel();
         }
 
         public void WordTapped(string text)
@@ -474,15 +474,13 @@ namespace WordSearch.Core
             var step = _actualWidth / _columns;
             // Both parts are truncated separately, unlike GetCenterY. With width 300 and 8 columns
             // (step 37.5), cell 3 gives 112 + 18 = 130.
-            var centerCol = (int)(startC * step) + (int)(step / 2);
-            return centerCol;
+            return (int)(startC * step) + (int)(step / 2);
 
         }
         private double GetCenterY(int startR)
         {
             var step = _actualHeight / _rows;
-            var centerRow = (startR * step) + (step / 2);
-            return centerRow;
+            return (startR * step) + (step / 2);
         }
 
         public void ManipulationCompleted(double x, double y, int id)
@@ -566,17 +564,17 @@ namespace WordSearch.Core
             _settings.Achievements.Fastest.StartTimer();
         }
 
-        private bool CheckWord(LogPoint activeStroke2)
+        private bool CheckWord(LogPoint stroke)
         {
             try
             {
                 var step = _actualWidth / _columns;
                 var hstep = _actualHeight / _rows;
-                int startC = (int)(activeStroke2.X1 / step);
-                int startR = (int)(activeStroke2.Y1 / hstep);
-                int endC = (int)(activeStroke2.X2 / step);
-                int endR = (int)(activeStroke2.Y2 / hstep);
-                _view.Redraw(activeStroke2);
+                int startC = (int)(stroke.X1 / step);
+                int startR = (int)(stroke.Y1 / hstep);
+                int endC = (int)(stroke.X2 / step);
+                int endR = (int)(stroke.Y2 / hstep);
+                _view.Redraw(stroke);
                 var diffInC = endC - startC;
                 var diffInR = endR - startR;
                 // Only straight lines are accepted: horizontal, vertical, or a 45-degree diagonal

@@ -101,14 +101,14 @@ namespace WordSearch.Core
 
         public void SetViews(IBoardViewPage page, IBoardView view)
         {
-            // Easy mode gets more rows than hard mode, 20 against 15.
-            Int32 rows = 15;
+            // Easy mode hides more words than hard mode, 20 against 15.
+            Int32 numWords = 15;
             if (_settings.IsEasy)
             {
-                rows = 20;
+                numWords = 20;
             }
 
-            Presenter = new BoardPresenter(_boardMetrics, rows, view, _settings, _suspensionManager, _achievementService, _randomizer, page, this, _globalNavigation, _interstitialAd);
+            Presenter = new BoardPresenter(_boardMetrics, numWords, view, _settings, _suspensionManager, _achievementService, _randomizer, page, this, _globalNavigation, _interstitialAd);
             // Overrides the achievement service given in the constructor with this instance so
             // unlocks raise notifications here.
             Presenter.SetAchievmentService(this);
