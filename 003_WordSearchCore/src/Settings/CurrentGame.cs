@@ -13,8 +13,7 @@ namespace WordSearch.Core.Settings
         public int WordScore { get; set; }
         public int TimeCounter { get; set; }
         /// <summary>
-        /// Same key string that SettingsViewModel uses as a literal when storing and clearing the
-        /// game.
+        /// The session state key under which the game is stored, cleared and restored.
         /// </summary>
         public const string SupsensionKey = "CurrentGame";
     }

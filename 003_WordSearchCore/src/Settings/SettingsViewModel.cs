@@ -39,7 +39,7 @@ namespace WordSearch.Core.Settings
             CurrentGame = null;
             // Clears both the in-memory game and the session copy so a later LoadCurrentGame does
             // not restore it.
-            _suspensionManager.SetSessionState("CurrentGame", null);
+            _suspensionManager.SetSessionState(CurrentGame.SupsensionKey, null);
         }
 
         public void Save()
@@ -138,7 +138,7 @@ namespace WordSearch.Core.Settings
             {
                 CurrentGame currentGame;
                 // A missing or unreadable session entry leaves no current game.
-                if (_suspensionManager.TryGetSessionState("CurrentGame", out currentGame))
+                if (_suspensionManager.TryGetSessionState(CurrentGame.SupsensionKey, out currentGame))
                 {
                     CurrentGame = currentGame;
                 }
@@ -254,15 +254,15 @@ namespace WordSearch.Core.Settings
             Achievements.GamesHi.Increment(_achievementsSvc);
             Achievements.GamesMed.Increment(_achievementsSvc);
             Achievements.GamesLo.Increment(_achievementsSvc);
-            if (score >= 10000)
+            if (score >= WordSearchAchievements.HiPoints)
             {
                 Achievements.PointsHi.Unlock(_achievementsSvc);
             }
-            if (score >= 7500)
+            if (score >= WordSearchAchievements.MedPoints)
             {
                 Achievements.PointsMed.Unlock(_achievementsSvc);
             }
-            if (score >= 5000)
+            if (score >= WordSearchAchievements.LoPoints)
             {
                 Achievements.PointsLo.Unlock(_achievementsSvc);
             }
@@ -446,7 +446,7 @@ namespace WordSearch.Core.Settings
         {
             get
             {
-                return GetLocalizedEnum<ForegroundMode>(0, 1);
+                return GetLocalizedEnum<ForegroundMode>((int) ForegroundMode.FMfollow, (int) ForegroundMode.FMcolor);
             }
         }
 

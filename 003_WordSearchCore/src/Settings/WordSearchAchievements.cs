@@ -50,7 +50,7 @@ namespace WordSearch.Core.Settings
 
                 // This order is the order the achievements are listed in, not the order they
                 // unlock.
-                var a = _allAchievements = new ObservableCollection<Achievement>
+                return _allAchievements = new ObservableCollection<Achievement>
                 {
                     Newbie,
                     WikiClicked,
@@ -59,7 +59,6 @@ namespace WordSearch.Core.Settings
                     PointsLo,PointsMed,PointsHi,
                     GamesLo,GamesMed,GamesHi,
                 };
-                return a;
             }
         }
 		[XmlIgnore]
