@@ -75,8 +75,8 @@ namespace WordSearch
 			foreach (var point in Log)
 			{
 				var path = new Path();
-				path.MoveTo((float)point.X1, (float)point.Y1);
-				path.LineTo((float) point.X2, (float) point.Y2);
+				path.MoveTo(point.X1, point.Y1);
+				path.LineTo(point.X2, point.Y2);
 				canvas.DrawPath(path, p);
 			}
 		}

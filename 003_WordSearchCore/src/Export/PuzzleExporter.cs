@@ -162,14 +162,14 @@ public sealed class PuzzleExporter
                     var letter = puzzle.Grid[r, c].ToString();
                     // Centre-aligned around the cell midpoint, e.g. cell (0, 0) centres at (58,
                     // 98).
-                    var options2 = new RichTextOptions(gridLetterFont)
+                    var letterOptions = new RichTextOptions(gridLetterFont)
                     {
                         Origin = new PointF(x + (cellSize / 2f), y + (cellSize / 2f)),
                         HorizontalAlignment = HorizontalAlignment.Center,
                         VerticalAlignment = VerticalAlignment.Center,
                     };
 
-                    ctx.DrawText(options2, letter, Color.Black);
+                    ctx.DrawText(letterOptions, letter, Color.Black);
                 }
             }
 
