@@ -428,8 +428,8 @@ namespace WordSearch.Core.GeneratorNG
 
 
 		/// <summary>
-		/// Places up to _numDecoys word fragments in free lines; tries counts the tries, capped at 20,
-		/// and is returned for the filler step.
+		/// Places up to _numDecoys word fragments in free lines; tries counts the attempts, capped at
+		/// 20, and is handed back for the filler step.
 		/// </summary>
 		private int PlaceDecoys(int decoys, int placedLetters, List<string> words, out int tries)
 		{
@@ -659,21 +659,21 @@ namespace WordSearch.Core.GeneratorNG
 
 		private double[] computeDifficultyIndex()
 		{
-			var numArray = new double[2];
+			var range = new double[2];
 			switch (_difficulty)
 			{
 				case Difficulty.Easy:
 				case Difficulty.Medium:
-					numArray[0] = 5.0;
-					numArray[1] = 16.0;
+					range[0] = 5.0;
+					range[1] = 16.0;
 					break;
 				case Difficulty.Hard:
 				case Difficulty.Expert:
-					numArray[0] = 11.0;
-					numArray[1] = 16.0;
+					range[0] = 11.0;
+					range[1] = 16.0;
 					break;
 			}
-			return numArray;
+			return range;
 		}
 
 		private double computeIndex(List<string> list)
